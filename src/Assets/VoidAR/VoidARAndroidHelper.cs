@@ -1,0 +1,4 @@
+// The native VoidAR plugin on Android.
+public class VoidARAndroidHelper : VoidARDefaultHelper
+{
+}
