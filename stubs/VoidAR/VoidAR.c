@@ -209,10 +209,16 @@ void SetUser(const char *accessKey, const char *secretKey, int useCloud)
     note("cloud %s", s.cloud ? "on" : "off");
 }
 
-int HasNetworkConnection(void)
+/* The cloud's database, or NULL where it can't be read. */
+static FILE *open_cloud(void)
 {
     const char *path = getenv("VOIDAR_CLOUD");
-    FILE *f = path ? fopen(path, "r") : NULL;
+    return path ? fopen(path, "r") : NULL;
+}
+
+int HasNetworkConnection(void)
+{
+    FILE *f = open_cloud();
     if (f) fclose(f);
     return f != NULL;
 }
@@ -222,18 +228,17 @@ static void copy_field(char *to, const char *from, size_t size)
     snprintf(to, size, "%.*s", (int)strcspn(from, "\t\r\n"), from);
 }
 
+/* Reports the next line not yet reported, while cloud recognition runs. */
 void GetNewCloudTarget(int *result, char *url, char *name, char *metadata)
 {
-    const char *path = getenv("VOIDAR_CLOUD");
-    FILE *f = path ? fopen(path, "r") : NULL;
     char line[3 * NAME_SIZE];
+    FILE *f = s.cloud && s.matching && s.capturing ? open_cloud() : NULL;
     *result = 1;
     if (!f) return;
-    for (int i = 0; s.cloud && s.matching && s.capturing && fgets(line, sizeof line, f); i++) {
-        if (i < s.cloudReported) continue;
+    for (int i = 0; fgets(line, sizeof line, f); i++) {
         char *second = strchr(line, '\t');
         char *third = second ? strchr(second + 1, '\t') : NULL;
-        if (!third) continue;
+        if (i < s.cloudReported || !third) continue;
         copy_field(name, line, NAME_SIZE);
         copy_field(url, second + 1, NAME_SIZE);
         copy_field(metadata, third + 1, NAME_SIZE);
