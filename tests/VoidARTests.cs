@@ -143,9 +143,9 @@ public class VoidARTests
         Near(0, 6, 0, Camera.main.transform.position);
         Near(0, 0, 0, first.transform.position);
         Near(1, 0, 0, second.transform.localPosition);
-        Texture2D frame = (Texture2D)scene.background.GetComponent<Renderer>().material.mainTexture;
-        Assert.Equal(800 * 480, frame.GetPixels32().Length);
-        Assert.Contains(frame.GetPixels32(), c => c.a == 255);
+        Color32[] frame = ((Texture2D)scene.background.GetComponent<Renderer>().material.mainTexture).GetPixels32();
+        Assert.Equal(800 * 480, frame.Length);
+        Assert.Contains(frame, c => c.a == 255);
 
         VoidAR.GetInstance().removeTarget(url);
         Assert.False(VoidAR.GetInstance().isMarkerExist(url));
