@@ -104,6 +104,11 @@ public class VoidARTests
         Near(990, -990 * 480f / 800, 1, scene.background.transform.localScale);
         Assert.True(scene.background.GetComponent<Renderer>().enabled);
         Assert.Contains("VoidAR-Plugin:stand-in: camera open 800x480", scene.log.ToString());
+        // The plugin keeps the log callback: it must outlive a collection.
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        VoidAR.GetInstance().stopProfile();
+        Assert.Contains("VoidAR-Plugin:0 frames profiled", scene.log.ToString());
         Assert.Equal(VoidAR.EState.E_Tracking, VoidAR.GetInstance().state);
     }
 

@@ -2,7 +2,8 @@
  * recognition and tracking engine, its cloud service). Plain, but every answer comes from what it
  * was given: the camera yields a changing test frame, every registered target is seen in order,
  * and the cloud's database is the text file named by VOIDAR_CLOUD (name, url, metadata a line,
- * tab-separated). Its own notes go to standard output. */
+ * tab-separated). Its own notes go to the debug log that SetDebugLog hands it, else to standard
+ * output. */
 #include <math.h>
 #include <stdarg.h>
 #include <stdio.h>
@@ -20,17 +21,22 @@ static struct {
     int matching, markerType, trackingMax, shapeLevel, extensionTracking, markerless, seen;
     int cloud, cloudReported, profiling, profileFrames, targetCount;
     Target targets[MAX_TARGETS];
+    void (*log)(const char *);
 } s;
 
 static void note(const char *format, ...)
 {
+    char line[256];
     va_list args;
     va_start(args, format);
-    printf("VoidAR stand-in: ");
-    vprintf(format, args);
-    printf("\n");
-    fflush(stdout);
+    vsnprintf(line, sizeof line, format, args);
     va_end(args);
+    if (s.log) {
+        s.log(line);
+        return;
+    }
+    printf("VoidAR stand-in: %s\n", line);
+    fflush(stdout);
 }
 
 static void add_target(const char *name, const char *kind, int size)
@@ -44,10 +50,9 @@ static void add_target(const char *name, const char *kind, int size)
 
 void SetDebugLog(void (*log)(const char *))
 {
-    char line[256];
-    snprintf(line, sizeof line, "stand-in: camera %s %dx%d, capturing %d, marker type %d, %d targets, cloud %d",
-             s.opened ? "open" : "closed", s.width, s.height, s.capturing, s.markerType, s.targetCount, s.cloud);
-    log(line);
+    s.log = log;
+    note("stand-in: camera %s %dx%d, capturing %d, marker type %d, %d targets, cloud %d",
+         s.opened ? "open" : "closed", s.width, s.height, s.capturing, s.markerType, s.targetCount, s.cloud);
 }
 
 void Init(int markerType, int extensionTracking, int trackingMax)

@@ -125,7 +125,7 @@ public class VoidAR {
 
         if (Application.isEditor)
         {
-            IntPtr logFuncPtr = Marshal.GetFunctionPointerForDelegate((MyDelegate)CallBackFunction);
+            IntPtr logFuncPtr = Marshal.GetFunctionPointerForDelegate(logCallBack);
             (helper as VoidARDefaultHelper).SetDebugLog(logFuncPtr);
         }
 
@@ -670,6 +670,7 @@ public class VoidAR {
     
     [UnmanagedFunctionPointerAttribute(CallingConvention.Cdecl)]
     public delegate void MyDelegate(string str);
+    static MyDelegate logCallBack = CallBackFunction; // kept alive: the plugin holds its pointer
     [MonoPInvokeCallback(typeof(MyDelegate))]
     static void CallBackFunction(string str)
     {
