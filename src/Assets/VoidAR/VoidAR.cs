@@ -56,7 +56,7 @@ public class VoidAR {
     //YUV & RGB
     Vector3 bgscale;
 	float aspectRatio = 0;
-	int markerType = 0;
+	VoidARBase.EMarkerType markerType = 0;
 	ExternalTextureDesc externalTexture;
     Dictionary<string, MarkerMap> mMarkers = new Dictionary<string, MarkerMap>();
     IVoidARHelper _helper;
@@ -115,7 +115,7 @@ public class VoidAR {
 		OpenCamera(cameraIndex, ref opened);
         helper.Init(_markerType, extensionTracking, trackmax);
 
-		markerType = _markerType - 1;
+		markerType = (VoidARBase.EMarkerType)(_markerType - 1);
 
 
 		float _backgroundScaleX = 0;
@@ -398,7 +398,7 @@ public class VoidAR {
         }
         Matrix4x4 transToRH = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1, -1, 1));
         Matrix4x4 resultMatrix = new Matrix4x4();
-        if (markerType == 2)
+        if (markerType == VoidARBase.EMarkerType.Markerless)
         {
             int imageTrackingIndex = trackingIndex;
             if (imageTrackingIndex == 1) {
@@ -425,7 +425,7 @@ public class VoidAR {
             }
             Camera.main.GetComponent<VoidARBase>().UpdateTracking(imageTrackingIndex);
         }
-        else if (markerType == 3) {
+        else if (markerType == VoidARBase.EMarkerType.MarkerSlam) {
             foreach (KeyValuePair<string, MarkerMap> marker in mMarkers) {
                 marker.Value.find = false;
             }
@@ -465,7 +465,7 @@ public class VoidAR {
             }
         }
 
-        else if (markerType == 1)
+        else if (markerType == VoidARBase.EMarkerType.Image)
         {
             Quaternion markerRotation = new Quaternion();
             markerRotation.eulerAngles = new Vector3(-90, 0, 0f);
