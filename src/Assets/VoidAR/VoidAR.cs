@@ -400,8 +400,7 @@ public class VoidAR {
         Matrix4x4 resultMatrix = new Matrix4x4();
         if (markerType == VoidARBase.EMarkerType.Markerless)
         {
-            int imageTrackingIndex = trackingIndex;
-            if (imageTrackingIndex == 1) {
+            if (trackingIndex == 1) {
                 Quaternion markerRotation = new Quaternion();
                 markerRotation.eulerAngles = new Vector3(-90, 0, 180);
                 resultMatrix = Matrix4x4.TRS(new Vector3(0, 0, 0), markerRotation, new Vector3(1.0f, 1.0f, -1.0f));
@@ -423,7 +422,7 @@ public class VoidAR {
                     Camera.main.GetComponent<VoidARBase>().Set3DPos(nowPos);
                 }
             }
-            Camera.main.GetComponent<VoidARBase>().UpdateTracking(imageTrackingIndex);
+            Camera.main.GetComponent<VoidARBase>().UpdateTracking(trackingIndex);
         }
         else if (markerType == VoidARBase.EMarkerType.MarkerSlam) {
             foreach (KeyValuePair<string, MarkerMap> marker in mMarkers) {
