@@ -627,11 +627,11 @@ public class VoidAR {
         }
     }
 
-    public void addTargets(List<Image2ImageTarget> image2ImageTarget)
+    public void addTargets(List<Image2ImageTarget> image2ImageTargets)
     {
-        foreach (Image2ImageTarget targets in image2ImageTarget)
+        foreach (Image2ImageTarget target in image2ImageTargets)
         {
-            addTarget(targets);
+            addTarget(target);
         }
         helper.FinishAddImageTargets();
     }

@@ -100,7 +100,7 @@ public class VoidARBase : MonoBehaviour {
     //把本地资源的url编码放在本地路徑数组中
     IEnumerator AddTargets() {
         GameObject[] gameObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-        List<VoidAR.Image2ImageTarget> image2ImageTargetes = new List<VoidAR.Image2ImageTarget>();
+        List<VoidAR.Image2ImageTarget> image2ImageTargets = new List<VoidAR.Image2ImageTarget>();
         for (int i = 0; i < gameObjects.Length; i++)
         {
             IMarker marker = gameObjects[i].GetComponent(typeof(IMarker)) as IMarker;
@@ -140,7 +140,7 @@ public class VoidARBase : MonoBehaviour {
                         obj.imageheight = texture.height;
                         obj.imagedata = VoidARUtils.Color32ArrayToByteArray(texture.GetPixels32());
                         obj.type = VoidAR.Image2ImageTarget.targetType.ImageType;
-                        image2ImageTargetes.Add(obj);
+                        image2ImageTargets.Add(obj);
                     }
                 }
                 else
@@ -148,11 +148,11 @@ public class VoidARBase : MonoBehaviour {
                     obj.imagedata = file.bytes;
                     obj.type = VoidAR.Image2ImageTarget.targetType.BinaryType;
                     obj.binarySize = file.bytes.Length;
-                    image2ImageTargetes.Add(obj);
+                    image2ImageTargets.Add(obj);
                 }
             }
         }
-        VoidAR.GetInstance().addTargets(image2ImageTargetes);
+        VoidAR.GetInstance().addTargets(image2ImageTargets);
     }
 
 
